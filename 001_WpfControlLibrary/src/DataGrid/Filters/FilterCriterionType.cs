@@ -1,0 +1,9 @@
+namespace WpfControlLibrary.DataGrid.Filters
+{
+  public enum FilterCriterionType
+  {
+    Expression,
+    Auto,
+    Custom
+  }
+}

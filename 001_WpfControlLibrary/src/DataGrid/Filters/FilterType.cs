@@ -1,0 +1,9 @@
+namespace WpfControlLibrary.DataGrid.Filters
+{
+  public enum FilterType
+  {
+    Text,
+    Numeric,
+    Date
+  }
+}
