@@ -112,7 +112,7 @@ namespace WpfControlLibrary.Data
             var dispatcher = _dispatcher;
             if (dispatcher != null)
             {
-                dispatcher.BeginInvoke(action);
+                dispatcher.BeginInvoke(DispatcherPriority.Normal, action);
             }
         }
     }

@@ -6,6 +6,8 @@ namespace WpfControlLibrary.Data
     /// </summary>
     public interface IDataProvider
     {
-        void OnQueryData(VirtualizedCollectionViewGroup group, AsyncQueryInfo queryInfo);
+        /// <param name="group">The VirtualizedCollectionViewGroup asking. Typed object so that the
+        /// interface (and VirtualList, which holds one) loads where WPF's group types are missing.</param>
+        void OnQueryData(object group, AsyncQueryInfo queryInfo);
     }
 }

@@ -13,7 +13,7 @@ namespace WpfControlLibrary.Data
             _syncRoot = pageManagerSyncRoot;
         }
 
-        public void OnQueryData(VirtualizedCollectionViewGroup group, AsyncQueryInfo queryInfo)
+        public void OnQueryData(object group, AsyncQueryInfo queryInfo)
         {
             object[] items;
             lock (_syncRoot)

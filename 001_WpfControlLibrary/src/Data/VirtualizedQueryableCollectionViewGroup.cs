@@ -30,6 +30,15 @@ namespace WpfControlLibrary.Data
         }
 
         /// <summary>
+        /// IsConnected asks the parent's GetIsConnected, so a group below the first level answers
+        /// for its own parent.
+        /// </summary>
+        protected override bool GetIsConnected()
+        {
+            return Parent != null && Parent.IsConnected;
+        }
+
+        /// <summary>
         /// A bottom group counts its items, an upper group its sub-groups.
         /// </summary>
         internal override int QueryItemCount()
