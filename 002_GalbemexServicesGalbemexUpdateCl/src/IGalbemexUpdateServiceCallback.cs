@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Galbemex.Services.GalbemexUpdate.Access;
 using Galbemex.Services.GalbemexUpdate.Access.Wrappers;
 
-namespace Galbemex.Services.GalbemexUpdate.Client
+namespace Galbemex.Services.GalbemexUpdate.Client.GalbemexUpdateService
 {
     /// <summary>
     /// Callbacks a presenter receives about service and server work.

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Galbemex.Core.Globalization;
-using Galbemex.Core.Gui.Wpf;
+using WpfControlLibrary.Localization;
 using Galbemex.Services.GalbemexUpdate.Lib;
 using Galbemex.Services.GalbemexUpdate.WPFLibrary.LanguageSelectionCombo;
 using Galbemex.Services.GalbemexUpdate.WPFLibrary.LanguageSelectionCombo.Interfaces;

@@ -1,3 +1,4 @@
+using Galbemex.Services.GalbemexUpdate.Client.GalbemexUpdateService;
 namespace Galbemex.Services.GalbemexUpdate.Client.DownloadServiceReference {
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

@@ -66,7 +66,7 @@ namespace Galbemex.Services.GalbemexUpdate.Client.Models
         private System.Timers.Timer m_timerReconnect;
         private Timer m_timerCheckAutomaticAction;
         private int m_downloadCount;
-        private Logger m_log = App.GetLogger("GalbemexUpdate");
+        private Logger m_log = Galbemex.Core.Services.GetLogger("GalbemexUpdate");
         static Model()
         {
             timeToWaitAfterFirstFailConnectToService = 3000;

@@ -122,7 +122,7 @@ namespace Galbemex.Services.GalbemexUpdate.Client.PresenterDownload
             try
             {
                 m_view.StartRefreshWithServerUpdates();
-                m_model.RefreshWithServerUpdates(true);
+                m_model.RefreshWithServerUpdates(triggerServerRefresh);
                 m_view.SetServerState(true);
                 m_view.SetServiceState(true);
             }

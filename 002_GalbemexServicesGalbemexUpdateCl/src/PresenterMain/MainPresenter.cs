@@ -176,7 +176,7 @@ namespace Galbemex.Services.GalbemexUpdate.Client.PresenterMain
                         titleMessageId = "VRI:Notification_TitleDownloadFinished";
                         textId = "VRI:Notification_DownloadFinished";
                         break;
-                    case ActionType.Install:
+                    case ActionType.Installation:
                         titleMessageId = "VRI:Notification_TitleInstallFinished";
                         textId = "VRI:Notification_InstallFinished";
                         break;
