@@ -112,7 +112,7 @@ namespace Galbemex.Services.GalbemexUpdate.Access.DBUtils
         {
             string path = AppConfig.LogDatabasePath;
             Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
-            var connection = new SqliteConnection("Data Source=" + path + ";Version=3;");
+            var connection = new SqliteConnection("Data Source=" + path + ";Version=3;Enlist=N");
             connection.Open();
             using (var command = new SqliteCommand(ReadSchema(), connection))
             {
