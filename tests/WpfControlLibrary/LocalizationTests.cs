@@ -77,8 +77,13 @@ namespace WpfControlLibraryTests
          });
          thread.Start();
          thread.Join();
-         GC.Collect();
-         GC.WaitForPendingFinalizers();
+         // Another test's Refresh may hold the target for a moment while it raises the event.
+         for (int i = 0; i < 10 && collected.IsAlive; i++)
+         {
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            Thread.Sleep(10);
+         }
          Assert.False(collected.IsAlive);
          TextService.Instance.Refresh();
       }
