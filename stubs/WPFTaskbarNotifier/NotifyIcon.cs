@@ -1,6 +1,7 @@
 // Stands in for WPFTaskbarNotifier.NotifyIcon (outside code, not served): a WPF element that hands on to
 // the WinForms tray icon.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Windows;
 using System.Windows.Controls.Primitives;
@@ -14,6 +15,7 @@ namespace WPFTaskbarNotifier
     public class NotifyIcon : FrameworkElement
     {
         private readonly Forms.NotifyIcon m_icon = new Forms.NotifyIcon();
+        private readonly Dictionary<ImageSource, System.Drawing.Icon> m_icons = new Dictionary<ImageSource, System.Drawing.Icon>();
         private ImageSource m_image;
 
         public NotifyIcon()
@@ -40,7 +42,7 @@ namespace WPFTaskbarNotifier
         public Forms.ToolTipIcon BalloonTipIcon { get; set; } = Forms.ToolTipIcon.Info;
 
         /// <summary>
-        /// Any BitmapSource; it is turned into a tray icon, and the icon shows once one is set.
+        /// Any BitmapSource; it is turned into a tray icon (once per image), and the icon shows once one is set.
         /// </summary>
         public ImageSource Icon
         {
@@ -51,15 +53,23 @@ namespace WPFTaskbarNotifier
                 var source = value as BitmapSource;
                 if (source == null)
                     return;
-                var encoder = new PngBitmapEncoder();
-                encoder.Frames.Add(BitmapFrame.Create(source));
-                using (var stream = new MemoryStream())
-                {
-                    encoder.Save(stream);
-                    using (var bitmap = new System.Drawing.Bitmap(stream))
-                        m_icon.Icon = System.Drawing.Icon.FromHandle(bitmap.GetHicon());
-                }
+                System.Drawing.Icon icon;
+                if (!m_icons.TryGetValue(source, out icon))
+                    m_icons[source] = icon = ToIcon(source);
+                m_icon.Icon = icon;
                 m_icon.Visible = true;
+            }
+        }
+
+        private static System.Drawing.Icon ToIcon(BitmapSource source)
+        {
+            var encoder = new PngBitmapEncoder();
+            encoder.Frames.Add(BitmapFrame.Create(source));
+            using (var stream = new MemoryStream())
+            {
+                encoder.Save(stream);
+                using (var bitmap = new System.Drawing.Bitmap(stream))
+                    return System.Drawing.Icon.FromHandle(bitmap.GetHicon());
             }
         }
 
