@@ -56,8 +56,10 @@ namespace Microsoft.ServiceModel.Samples.Discovery
             while (found.Count < maxResults)
             {
                 int left = (int)(end - DateTime.UtcNow).TotalMilliseconds;
-                if (left <= 0 || !client.Client.Poll(left * 1000, SelectMode.SelectRead))
+                if (left <= 0)
                     break;
+                if (!client.Client.Poll(left * 1000, SelectMode.SelectRead))
+                    continue; // under Mono, Poll may end early without data (a signal, such as the GC's)
                 IPEndPoint from = null;
                 string[] answer;
                 try
