@@ -97,6 +97,7 @@ namespace Galbemex.Services.GalbemexUpdate.Client.GalbemexUpdateService
                 BackgroundWorker bw = new BackgroundWorker();
                 bw.DoWork += delegate(object sender, System.ComponentModel.DoWorkEventArgs e)
                 {
+                    UpdateComponentsLocalStatus();
                     List<ApplicationComponent> components = UpdateComponents();
                     e.Result = components;
                 };
