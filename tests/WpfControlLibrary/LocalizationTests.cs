@@ -68,23 +68,23 @@ namespace WpfControlLibraryTests
          Assert.Equal(new[] { "weak TextValue", "strong True" }, calls);
          GC.KeepAlive(wrapper);
 
-         WeakReference collected = null;
+         // Mono's GC scans stacks conservatively and may keep one object alive by chance, so of
+         // several subscribers made on a finished thread at least one must be collected.
+         var subscribers = new WeakReference[10];
          var thread = new Thread(() =>
          {
-            var subscriber = new TextWrapper(TextId.No, null);
-            subscriber.AssignRefreshEventHandler();
-            collected = new WeakReference(subscriber);
+            for (int i = 0; i < subscribers.Length; i++)
+            {
+               var subscriber = new TextWrapper(TextId.No, null);
+               subscriber.AssignRefreshEventHandler();
+               subscribers[i] = new WeakReference(subscriber);
+            }
          });
          thread.Start();
          thread.Join();
-         // Another test's Refresh may hold the target for a moment while it raises the event.
-         for (int i = 0; i < 10 && collected.IsAlive; i++)
-         {
-            GC.Collect();
-            GC.WaitForPendingFinalizers();
-            Thread.Sleep(10);
-         }
-         Assert.False(collected.IsAlive);
+         GC.Collect();
+         GC.WaitForPendingFinalizers();
+         Assert.Contains(subscribers, w => !w.IsAlive);
          TextService.Instance.Refresh();
       }
    }
