@@ -10,6 +10,21 @@ namespace WpfControlLibrary
    /// </summary>
    public class AdornedPlaceholder : FrameworkElement
    {
+      public AdornedPlaceholder()
+      {
+         Visibility = Visibility.Collapsed;
+      }
+
+      /// <summary>
+      /// Takes the adorned element's size, so the adorner's child leaves room for it where the
+      /// adorner moves it over the adorned element.
+      /// </summary>
+      protected override Size MeasureOverride(Size availableSize)
+      {
+         var adorner = TreeHelper.FindVisualParent<ControlAdorner>(this, false);
+         return adorner == null ? new Size() : adorner.AdornedElement.RenderSize;
+      }
+
       /// <summary>
       /// Called when a ControlAdorner takes this placeholder.
       /// </summary>
