@@ -2,13 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text;
+using Galbemex.Services.GalbemexUpdate.Lib;
 
 namespace Galbemex.Core.Globalization
 {
     /// <summary>
     /// Texts by id and language, read from plain files named after their culture ("en-US.txt"), one
-    /// "id=text" a line; "\n" in a text is a line break and lines starting with '#' are comments.
+    /// "id=text" a line.
     /// </summary>
     public class ResourceManager
     {
@@ -71,24 +71,10 @@ namespace Galbemex.Core.Globalization
         private Dictionary<string, string> GetTexts(string cultureName)
         {
             Dictionary<string, string> texts;
-            if (m_texts.TryGetValue(cultureName, out texts))
+            if (!m_texts.TryGetValue(cultureName, out texts))
             {
-                return texts;
+                m_texts[cultureName] = texts = KeyValueFile.Read(Path.Combine(m_folder, cultureName + ".txt"));
             }
-            texts = new Dictionary<string, string>();
-            string path = Path.Combine(m_folder, cultureName + ".txt");
-            if (File.Exists(path))
-            {
-                foreach (string line in File.ReadAllLines(path, Encoding.UTF8))
-                {
-                    int separator = line.IndexOf('=');
-                    if (separator > 0 && !line.StartsWith("#"))
-                    {
-                        texts[line.Substring(0, separator).Trim()] = line.Substring(separator + 1).Trim().Replace("\\n", "\n");
-                    }
-                }
-            }
-            m_texts[cultureName] = texts;
             return texts;
         }
     }
