@@ -31,32 +31,13 @@ namespace Galbemex.Services.GalbemexUpdate.Access.DBUtils
         /// <summary>The updates logged after the given time, oldest first.</summary>
         public List<LogUpdate> GetUpdates(DateTime after)
         {
-            var updates = new List<LogUpdate>();
-            Query("SELECT Date, ComponentName, ReleaseVersion, InfoType FROM LogUpdate WHERE Date > @after ORDER BY Date", after,
-                reader => updates.Add(new LogUpdate
-                {
-                    Date = ReadDate(reader, 0),
-                    Component = ReadText(reader, 1),
-                    Version = ReadText(reader, 2),
-                    Type = ReadText(reader, 3)
-                }));
-            return updates;
+            return Query<LogUpdate>("SELECT Date, ComponentName, ReleaseVersion, InfoType, NULL FROM LogUpdate WHERE Date > @after ORDER BY Date", after);
         }
 
         /// <summary>The errors logged after the given time, oldest first.</summary>
         public List<Error> GetErrors(DateTime after)
         {
-            var errors = new List<Error>();
-            Query("SELECT Date, ComponentName, ReleaseVersion, ErrorType, Details FROM Error WHERE Date > @after ORDER BY Date", after,
-                reader => errors.Add(new Error
-                {
-                    Date = ReadDate(reader, 0),
-                    Component = ReadText(reader, 1),
-                    Version = ReadText(reader, 2),
-                    Type = ReadText(reader, 3),
-                    Details = ReadText(reader, 4)
-                }));
-            return errors;
+            return Query<Error>("SELECT Date, ComponentName, ReleaseVersion, ErrorType, Details FROM Error WHERE Date > @after ORDER BY Date", after);
         }
 
         /// <summary>Logs what was done to a component now (the service's LogInfo).</summary>
@@ -92,8 +73,10 @@ namespace Galbemex.Services.GalbemexUpdate.Access.DBUtils
             }
         }
 
-        private void Query(string sql, DateTime after, Action<IDataRecord> read)
+        /// <summary>Reads rows of Date, Component, Version, Type and Details.</summary>
+        private List<T> Query<T>(string sql, DateTime after) where T : LogEntry, new()
         {
+            var entries = new List<T>();
             using (var connection = Open())
             using (var command = new SqliteCommand(sql, connection))
             {
@@ -102,10 +85,18 @@ namespace Galbemex.Services.GalbemexUpdate.Access.DBUtils
                 {
                     while (reader.Read())
                     {
-                        read(reader);
+                        entries.Add(new T
+                        {
+                            Date = ReadDate(reader, 0),
+                            Component = ReadText(reader, 1),
+                            Version = ReadText(reader, 2),
+                            Type = ReadText(reader, 3),
+                            Details = ReadText(reader, 4)
+                        });
                     }
                 }
             }
+            return entries;
         }
 
         private static SqliteConnection Open()

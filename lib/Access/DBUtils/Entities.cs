@@ -15,8 +15,8 @@ namespace Galbemex.Services.GalbemexUpdate.Access.DBUtils.Entities
         string Details { get; }
     }
 
-    /// <summary>Something the update service did to a component.</summary>
-    public class LogUpdate : ILogEntry
+    /// <summary>A row of the update log.</summary>
+    public abstract class LogEntry : ILogEntry
     {
         public DateTime Date { get; set; }
         public string Component { get; set; }
@@ -25,13 +25,13 @@ namespace Galbemex.Services.GalbemexUpdate.Access.DBUtils.Entities
         public string Details { get; set; }
     }
 
-    /// <summary>A failure reported to the update log.</summary>
-    public class Error : ILogEntry
+    /// <summary>Something the update service did to a component.</summary>
+    public class LogUpdate : LogEntry
     {
-        public DateTime Date { get; set; }
-        public string Component { get; set; }
-        public string Version { get; set; }
-        public string Type { get; set; }
-        public string Details { get; set; }
+    }
+
+    /// <summary>A failure reported to the update log.</summary>
+    public class Error : LogEntry
+    {
     }
 }
