@@ -6,7 +6,7 @@ using System.IO;
 using Galbemex.Core;
 using Galbemex.Services.GalbemexUpdate.Access.DBUtils.Entities;
 using Galbemex.Services.GalbemexUpdate.Lib;
-using Mono.Data.Sqlite;
+using Microsoft.Data.Sqlite;
 
 namespace Galbemex.Services.GalbemexUpdate.Access.DBUtils
 {
@@ -103,7 +103,7 @@ namespace Galbemex.Services.GalbemexUpdate.Access.DBUtils
         {
             string path = AppConfig.LogDatabasePath;
             Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
-            var connection = new SqliteConnection("Data Source=" + path + ";Version=3;Enlist=N");
+            var connection = new SqliteConnection("Data Source=" + path);
             connection.Open();
             using (var command = new SqliteCommand(ReadSchema(), connection))
             {
