@@ -51,8 +51,8 @@ namespace Galbemex.Services.GalbemexUpdate.Client.PresenterSettings
 
         /// <summary>
         /// Two steps: first it drops the views for components no longer installed, then it adds
-        /// views for new ones. Components present in both lists keep their existing presenter and
-        /// are not refreshed.
+        /// views for new ones. Components present in both lists keep their existing presenter,
+        /// which is refreshed.
         /// </summary>
         private void UpdateList()
         {
@@ -71,6 +71,10 @@ namespace Galbemex.Services.GalbemexUpdate.Client.PresenterSettings
                 if (!IsComponentInList(oldList, item))
                 {
                     CreateComponentView(item);
+                }
+                else
+                {
+                    UpdateComponentView(item);
                 }
             }
         }
