@@ -25,6 +25,8 @@ namespace Galbemex.Services.GalbemexUpdate.StandIn
     public class StandInUpdateService : IGalbemexUpdateService, IDownloadService, IDisposable
     {
         private const int ChunkSize = 1024;
+        /// <summary>Milliseconds each chunk of ChunkSize bytes takes, as from a remote server.</summary>
+        private const int ChunkDelay = 20;
         private readonly string m_catalogPath;
         private readonly ServiceHost[] m_hosts;
         private readonly HashSet<long> m_cancelled = new HashSet<long>();
@@ -41,9 +43,6 @@ namespace Galbemex.Services.GalbemexUpdate.StandIn
                 Host(typeof(IDownloadService), "DownloadServiceReference.IDownloadService")
             };
         }
-
-        /// <summary>Milliseconds each chunk of ChunkSize bytes takes, as from a remote server.</summary>
-        public int ChunkDelay { get; set; } = 20;
 
         public void Dispose()
         {

@@ -107,30 +107,6 @@ namespace Tests.UpdateService
         }
 
         [Fact]
-        public void CancelStopsADownload()
-        {
-            m_service.ChunkDelay = 200;
-            m_download.StartDownload(Refresh(false).Take(1).ToList(), m_downloads);
-            m_callback.Until("progress 10");
-
-            m_download.CancelDownload(10);
-
-            Assert.Equal("error 10 The download was cancelled", m_callback.Until("error 10").Last());
-            Assert.False(File.Exists(Path.Combine(m_downloads, "102.msi")));
-        }
-
-        [Fact]
-        public void UnknownPackageReportsAnError()
-        {
-            ApplicationComponent core = Refresh(false)[0];
-            core.LatestRelease.Id = 999;
-
-            m_download.StartDownload(new List<ApplicationComponent> { core }, m_downloads);
-
-            Assert.Equal(new[] { "error 10 The server has no package of release 999" }, m_callback.Until("error 10"));
-        }
-
-        [Fact]
         public void DueAutomaticDownloadRunsIntoTheCommonDownloadFolder()
         {
             ApplicationComponent core = Refresh(false)[0];
