@@ -51,7 +51,7 @@ namespace Tests.UpdateClient
             Assert.Same(DownloadModeComboItem.AutoDownload, comp.CurrentComponentDownloadMode);
             Assert.StartsWith("Downloaded automatically - Update frequency : Daily", comp.SettingsDescription);
 
-            comp.Pick(DownloadModeComboItem.AutoInstall);
+            comp.CurrentComponentDownloadMode = DownloadModeComboItem.AutoInstall;
             Settings.Instance.LoadSettings();
             Assert.Equal(DownloadMode.AutoInstall, Settings.Instance.GetStoredComponentDownloadSettings(901).DownloadMode);
             Assert.StartsWith("Installed automatically", comp.SettingsDescription);
@@ -59,6 +59,23 @@ namespace Tests.UpdateClient
             presenter.ResetSettingsToDefault();
             Settings.Instance.LoadSettings();
             Assert.Equal(DownloadMode.AutoDownload, Settings.Instance.GetStoredComponentDownloadSettings(901).DownloadMode);
+            Assert.Same(DownloadModeComboItem.AutoDownload, comp.CurrentComponentDownloadMode);
+        }
+
+        [Fact]
+        public void LanguageSwitchKeepsATurnedOffComponentTurnedOff()
+        {
+            var component = TestData.Component(905, 1, 90);
+            var state = new ComponentDownloadState(component)
+            {
+                DownloadSettings = Settings.Instance.ChangeDownloadModeSettings(component, DownloadMode.TurnOff, IntervalResolution.Daily)
+            };
+            new SettingsCompPresenter(new CompView(), state, new SettingsModel(new UpdatesModel()));
+
+            Translator.Instance.LanguageChangedEvent(Translator.Instance, EventArgs.Empty);
+
+            Settings.Instance.LoadSettings();
+            Assert.Equal(DownloadMode.TurnOff, Settings.Instance.GetStoredComponentDownloadSettings(905).DownloadMode);
         }
 
         [Theory]

@@ -46,16 +46,17 @@ namespace Tests.UpdateClient
         public string ComponentName { get; set; }
         public string SettingsDescription { get; set; }
         public bool IsDownloadModeEnabled { get; set; }
-        public object CurrentComponentDownloadMode { get; set; }
         public void SetDownloadMode(IEnumerable<DownloadModeComboItem> downloadModes) { }
         public void ResetDownloadModes() { }
         public event EventHandler ComponentDownloadModeChanged;
 
-        public void Pick(DownloadModeComboItem item)
+        /// <summary>As the WPF combo, a change is raised when code sets the item too, not only on a user's pick.</summary>
+        public object CurrentComponentDownloadMode
         {
-            CurrentComponentDownloadMode = item;
-            ComponentDownloadModeChanged(this, EventArgs.Empty);
+            get { return m_mode; }
+            set { m_mode = value; ComponentDownloadModeChanged?.Invoke(this, EventArgs.Empty); }
         }
+        private object m_mode;
     }
 
     internal class LogsView : ILogsView

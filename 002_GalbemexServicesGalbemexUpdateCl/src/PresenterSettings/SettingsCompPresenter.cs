@@ -30,9 +30,8 @@ namespace Galbemex.Services.GalbemexUpdate.Client.PresenterSettings
             m_view = view;
             m_component = component;
             m_downloadModel = downloadModel;
-            // Order matters: the combo items and the current mode are set in Refresh before the
-            // change handler is attached, so filling the view does not send a mode change to the
-            // model.
+            // Refresh fills the view without the change handler, so filling it does not send a
+            // mode change to the model.
             InitializeView();
             Refresh();
             AttachEventHandlers();
@@ -88,8 +87,10 @@ namespace Galbemex.Services.GalbemexUpdate.Client.PresenterSettings
 
         internal void Refresh()
         {
+            m_view.ComponentDownloadModeChanged -= m_componentDownloadModeChanged;
             UpdateComboDownloadModes();
             UpdateDownloadSettingFile();
+            m_view.ComponentDownloadModeChanged += m_componentDownloadModeChanged;
         }
 
         private void UpdateDownloadSettingFile()
