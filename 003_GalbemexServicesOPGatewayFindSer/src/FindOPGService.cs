@@ -29,7 +29,7 @@ namespace Galbemex.Services.OPGateway.FindServiceUtil
             {
                 MatchCriteria matchCriteria = new MatchCriteria(typeof(IOPGateway));
                 // Each call replaces GatewayServices, so concurrent callers can read each other's
-                // results; it stays null if Probe throws.
+                // results; GetOPGEndpoints sets it to null if Probe throws.
                 GatewayServices = serviceFinder.Probe(matchCriteria, TimeSpan.FromSeconds(waitTime), maxResults);
             }
         }
@@ -48,8 +48,12 @@ namespace Galbemex.Services.OPGateway.FindServiceUtil
                 ipv6 = ServiceUtil.GetIPv6Address().ToString();
 
             // The probe runs on its own thread, but Join blocks the caller until it ends, so this
-            // call still takes up to duration seconds.
-            Thread thread = new Thread(() => Finder(duration, maxResults));
+            // call still takes up to duration seconds. A probe that throws finds nothing.
+            Thread thread = new Thread(() =>
+            {
+                try { Finder(duration, maxResults); }
+                catch (Exception) { GatewayServices = null; }
+            });
 
             thread.Start();
 
@@ -65,9 +69,9 @@ namespace Galbemex.Services.OPGateway.FindServiceUtil
                 {
                     endpoints.Add(url.ToString());
                     // Host names are compared case-insensitively, but the IP strings must match
-                    // exactly, so an IPv6 host written in another form or case from the one
-                    // ServiceUtil returns is not recognised as this machine.
-                    if (string.Equals(url.Host.ToLowerInvariant(), hostName.ToLowerInvariant()) || string.Equals(url.Host, ipv4) || string.Equals(url.Host, ipv6))
+                    // exactly (an IPv6 host without its brackets), so an IPv6 host written in another
+                    // form or case from the one ServiceUtil returns is not recognised as this machine.
+                    if (string.Equals(url.Host.ToLowerInvariant(), hostName.ToLowerInvariant()) || string.Equals(url.Host, ipv4) || string.Equals(url.DnsSafeHost, ipv6))
                     {
                         addEndpoint = true; // OPG endpoint was one for this machine, don't need native discovery
                     }

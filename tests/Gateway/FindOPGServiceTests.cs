@@ -77,6 +77,15 @@ namespace Tests.Gateway
         }
 
         [Fact]
+        public void ProbeThatThrowsStillListsTheLocalListener()
+        {
+            StandInGateway local = StartGateway();
+            ServiceFinder.ProbeAddresses = "::1:" + local.ProbePort; // an IPv6 target for the IPv4 probe socket
+
+            Assert.Equal(new[] { local.Address.ToString() }, FindOPGService.GetOPGEndpoints(1, 1));
+        }
+
+        [Fact]
         public void NothingAnsweringGivesEmptyListAfterTheWait()
         {
             UdpClient silent = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
