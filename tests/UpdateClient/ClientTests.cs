@@ -98,6 +98,18 @@ namespace Tests.UpdateClient
         }
 
         [Fact]
+        public void ClientsOwnComponentWithoutDownloadSettingsCanBeChanged()
+        {
+            var component = TestData.Component(906, 1, 90);
+            component.UpgradeCode = "{6D1E2C3A-5B47-4F0E-9A8D-3C2B1F4E7A60}";
+            var view = new CompView();
+
+            new SettingsCompPresenter(view, new ComponentDownloadState(component), new SettingsModel(new UpdatesModel()));
+
+            Assert.True(view.IsDownloadModeEnabled);
+        }
+
+        [Fact]
         public void LogShowsNewestFirst13OrAllWithErrorsHiddenOrShownAndAddsOnlyNewEntries()
         {
             AppConfig.LogDatabasePath = Path.Combine(TestData.NewTempFolder(), "UpdateLog.db");

@@ -73,8 +73,8 @@ namespace Galbemex.Services.GalbemexUpdate.Client.PresenterSettings
 
         private void DetachEventHandlers()
         {
-            m_componentDownloadModeChanged -= m_view_ComponentDownloadModeChanged;
             m_view.ComponentDownloadModeChanged -= m_componentDownloadModeChanged;
+            m_componentDownloadModeChanged -= m_view_ComponentDownloadModeChanged;
             Translator.Instance.LanguageChangedEvent -= Translator_LanguageChangedEvent;
         }
 
@@ -109,8 +109,8 @@ namespace Galbemex.Services.GalbemexUpdate.Client.PresenterSettings
         private void IsComponentGalbemexUpdate()
         {
             // Locks the combo for this product's own update component when it is set to
-            // AutoInstall. If DownloadSettings is null, this throws for that component.
-            if (IsGalbemexUpdate() && m_component.DownloadSettings.DownloadMode == DownloadMode.AutoInstall)
+            // AutoInstall. Without DownloadSettings the combo stays enabled.
+            if (IsGalbemexUpdate() && m_component.DownloadSettings != null && m_component.DownloadSettings.DownloadMode == DownloadMode.AutoInstall)
             {
                 m_view.IsDownloadModeEnabled = false;
             }
