@@ -39,8 +39,16 @@ namespace Galbemex.Services.GalbemexUpdate.Client
         {
             m_mutex = new Mutex(false, mutexName);
             // A zero timeout makes this a check rather than a wait. It succeeds only if no other
-            // process holds the named mutex, so a second copy gets false immediately.
-            if (m_mutex.WaitOne(0, true))
+            // process holds the named mutex, so a second copy gets false immediately. A mutex left
+            // by a copy that ended without releasing it is acquired with AbandonedMutexException.
+            try
+            {
+                if (m_mutex.WaitOne(0, true))
+                {
+                    return true;
+                }
+            }
+            catch (AbandonedMutexException)
             {
                 return true;
             }
