@@ -486,6 +486,7 @@ namespace Galbemex.Services.GalbemexUpdate.Client.Models
                                  {
                                  	var proxy = new GalbemexUpdateService.GalbemexUpdateServiceClient();                                 	
                                  	proxy.LogInfo(componenToInstall, ActionType.Installation.ToString());
+                                 	proxy.Close();
                                     (e.Argument as IInstaller).StartInstall(pathToComponentPackage, componenToInstall);
                                  } 
                                  
@@ -731,10 +732,9 @@ namespace Galbemex.Services.GalbemexUpdate.Client.Models
 
             // When all expected manual downloads have reported back, the manual channel is closed.
             // Automatic jobs use their own channel and are excluded from this.
-            --m_downloadCount;
-            if (m_downloadCount <= 0 && !isAutomaticAction)
+            if (!isAutomaticAction && --m_downloadCount <= 0)
             {
-                AbortServiceReference(m_downloadServiceReference);    
+                AbortServiceReference(ref m_downloadServiceReference);    
             }
             //we want to limit traffic between client and service, installing is synch and therefor doesn't need 2 channels
             if(isAutomaticAction && !isInstallAction)
@@ -757,16 +757,15 @@ namespace Galbemex.Services.GalbemexUpdate.Client.Models
             // The job-completed event carries empty args here, not ActionCompletedEventArgs, so
             // handlers must not assume the component is present.
             RaiseJobCompletedEvent(EventArgs.Empty);
-            --m_downloadCount;
-            if (m_downloadCount <= 0 && !isAutomaticAction)
+            if (!isAutomaticAction && --m_downloadCount <= 0)
             {
-                AbortServiceReference(m_downloadServiceReference);    
+                AbortServiceReference(ref m_downloadServiceReference);    
             }
             // A failed automatic job closes its channel at once and resumes polling for the next
             // automatic action.
             if(isAutomaticAction)
             {
-                AbortServiceReference(m_automaticDownloadReference);
+                AbortServiceReference(ref m_automaticDownloadReference);
                 m_timerCheckAutomaticAction.Start();
             }
             
@@ -798,15 +797,18 @@ namespace Galbemex.Services.GalbemexUpdate.Client.Models
         {
             m_log.Error("Connection with the service entered in a Faulted state");
             ConnectToServiceFailed();
-            var channelSender = sender as IChannel;
+            var channelSender = sender as ICommunicationObject;
             if (null != channelSender)
             {
                 channelSender.Abort();
             }
-            var downloadClientSender = sender as DownloadServiceClient;
-            if(null != downloadClientSender)
+            if(null != m_downloadServiceReference && m_downloadServiceReference.ChannelFactory == sender)
             {
-                AbortServiceReference(downloadClientSender);
+                AbortServiceReference(ref m_downloadServiceReference);
+            }
+            if(null != m_automaticDownloadReference && m_automaticDownloadReference.ChannelFactory == sender)
+            {
+                AbortServiceReference(ref m_automaticDownloadReference);
             }
             m_timerReconnect.Start();
         }
@@ -856,12 +858,12 @@ namespace Galbemex.Services.GalbemexUpdate.Client.Models
             t.Elapsed += (sender, e) =>
                              {
                                  m_timerCheckAutomaticAction.Start();
-                                 AbortServiceReference(m_automaticDownloadReference);
+                                 AbortServiceReference(ref m_automaticDownloadReference);
                              };
             t.Start();
         }
 
-        private void AbortServiceReference(DownloadServiceClient proxy)
+        private void AbortServiceReference(ref DownloadServiceClient proxy)
         {
             if(null == proxy)
             {
