@@ -51,7 +51,6 @@ namespace Galbemex.Services.GalbemexUpdate.Client.GalbemexUpdateService
                     {
                         m_log.Error("Comunication Problem when attempting to retrive updates from service", ex.Message);
                         callback.ConnectToServiceFailed();
-                        throw;
                     } 
                 };
                 bw.RunWorkerCompleted += delegate(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)

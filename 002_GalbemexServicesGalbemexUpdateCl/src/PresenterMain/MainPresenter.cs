@@ -164,7 +164,7 @@ namespace Galbemex.Services.GalbemexUpdate.Client.PresenterMain
             UpdateActionButtonsEnableState();
             UpdateTaskbarIcon();
             // Only completions that carry an action and a component produce a popup.
-            if (args != null && args is ActionCompletedEventArgs)
+            if (args != null && args is ActionCompletedEventArgs && ((ActionCompletedEventArgs)args).Component != null)
             {
                 var actionCompletedEventArgs = args as ActionCompletedEventArgs;
                 // Show notification:
