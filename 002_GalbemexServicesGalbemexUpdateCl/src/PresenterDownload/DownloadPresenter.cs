@@ -608,15 +608,17 @@ namespace Galbemex.Services.GalbemexUpdate.Client.PresenterDownload
         /// </summary>
         private void m_view_DownloadPathBrowseClicked(object sender, System.EventArgs e)
         {
-            IApplicationComponent comp = m_model.ComponentSelectedForDetails.InstalledComponent;
-            String path = comp.GetDownloadedPath(Utils.GetDownloadFolder());
+            IApplicationComponent comp = m_model.ComponentSelectedForDetails?.InstalledComponent;
+            String path = comp?.GetDownloadedPath(Utils.GetDownloadFolder());
             if (comp != null && (System.IO.File.Exists(path)))
             {
-                var p = new System.Diagnostics.Process();
-                p.StartInfo.FileName = System.IO.Path.GetDirectoryName(path);
-                p.StartInfo.UseShellExecute = true;
-                p.StartInfo.Verb = "open";
-                p.Start();
+                using (var p = new System.Diagnostics.Process())
+                {
+                    p.StartInfo.FileName = System.IO.Path.GetDirectoryName(path);
+                    p.StartInfo.UseShellExecute = true;
+                    p.StartInfo.Verb = "open";
+                    p.Start();
+                }
             }
         }
 
@@ -677,7 +679,7 @@ namespace Galbemex.Services.GalbemexUpdate.Client.PresenterDownload
 
             int suffixIndex = 0;
 
-            while (s >= (1024 * 1024) && suffixIndex < sizeSuffixes.Length - 1)  // Present Kb when reaching 1 MB
+            while (s >= (1024 * 1024) && suffixIndex < sizeSuffixes.Length - 2)  // Present Kb when reaching 1 MB
             {
                 suffixIndex++;
                 s /= 1024;
@@ -690,8 +692,9 @@ namespace Galbemex.Services.GalbemexUpdate.Client.PresenterDownload
             {
                 ds = downloadedSize / 1024.0;
                 ss = serverSize / 1024.0;
+                suffixIndex++;
             }
-            return String.Format("{0:F1} / {1:F1} {2}", ds, ss, sizeSuffixes[suffixIndex + 1]);
+            return String.Format("{0:F1} / {1:F1} {2}", ds, ss, sizeSuffixes[suffixIndex]);
         }
         #endregion
     }
