@@ -32,18 +32,22 @@ namespace Galbemex.Services.GalbemexUpdate.Client.PresenterMain
         {
             // Any failure while fetching the profile is logged and swallowed, so construction
             // always succeeds and m_client stays null.
+            GalbemexUpdateServiceClient svcClient = null;
             try
             {
-                GalbemexUpdateServiceClient svcClient = new GalbemexUpdateServiceClient();
+                svcClient = new GalbemexUpdateServiceClient();
 
                 // The profile is read once here; later property reads never call the service
                 // again.
                 m_client = svcClient.GetClientProfile();
+                svcClient.Close();
             }
 
             catch (Exception)
             {
                 m_log.Error("About Client Info : Problem in retriving Client profile from Windows Service");
+                if (svcClient != null)
+                    svcClient.Abort();
             }
 
         }

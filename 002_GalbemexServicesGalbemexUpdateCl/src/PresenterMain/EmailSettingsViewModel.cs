@@ -194,7 +194,7 @@ namespace Galbemex.Services.GalbemexUpdate.Client.PresenterMain
             var domain = this.EmailDomain;
 
             // Compose test message
-            var from = "noreply@" + server;
+            var from = "noreply@" + (string.IsNullOrEmpty(domain) ? server : domain);
             // The test message goes only to the first entry in the semicolon-separated list. Split
             // always returns at least one element, so index 0 exists even when there is no
             // semicolon. For example, "a;b" sends only to "a".
@@ -202,6 +202,7 @@ namespace Galbemex.Services.GalbemexUpdate.Client.PresenterMain
             const string subject = "VRI:EmailSubject-TestEmail";
             const string body = "VRI:EmailBody-TestEmail";
 
+            SmtpClient client = null;
             try
             {
                 // Compose test message
@@ -212,7 +213,7 @@ namespace Galbemex.Services.GalbemexUpdate.Client.PresenterMain
                 };
 
                 // Setup client
-                var client = new SmtpClient(server);
+                client = new SmtpClient(server);
 
                 // Credentials (only if available)
                 if (!string.IsNullOrEmpty(userName))
@@ -241,6 +242,8 @@ namespace Galbemex.Services.GalbemexUpdate.Client.PresenterMain
                 // errors come back through TestEmailSendCompleted.
                 this.EmailConnectionStatus = Translator.Instance.TranslateText("VRI:MessageEmailVerificationStatusFailed");
                 this.EmailConnectionStatusColor = Brushes.Red;
+                if (client != null)
+                    client.Dispose();
             }
             finally
             {
@@ -257,7 +260,7 @@ namespace Galbemex.Services.GalbemexUpdate.Client.PresenterMain
         /// <param name="e">The callback state</param>
         private void TestEmailSendCompleted(object sender, AsyncCompletedEventArgs e)
         {
-            // Dispose the test email
+            // Dispose the test email and its client
             var message = e.UserState as MailMessage;
             // The message was passed to SendAsync as its user state so that it can be disposed
             // here, once the send has finished. Disposing it in TestEmailSettings would happen
@@ -266,6 +269,7 @@ namespace Galbemex.Services.GalbemexUpdate.Client.PresenterMain
             {
                 message.Dispose();
             }
+            ((SmtpClient)sender).Dispose();
 
             // Display test result
             if (e.Cancelled)

@@ -13,12 +13,11 @@ namespace Galbemex.Services.GalbemexUpdate.Client.WPFConvertors
     {
         object IValueConverter.Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            if (value is string)
+            if (value == null || value is string)
             {
-                return string.IsNullOrEmpty(value.ToString()) ? Visibility.Collapsed : Visibility.Visible;
+                return string.IsNullOrEmpty(value as string) ? Visibility.Collapsed : Visibility.Visible;
             }
-            // A null value is not a string, so it is returned as is rather than collapsing the
-            // element.
+            // Any other value is returned as is.
             return value;
         }
 
