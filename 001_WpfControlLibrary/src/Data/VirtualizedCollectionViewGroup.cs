@@ -60,19 +60,13 @@ namespace WpfControlLibrary.Data
 			}
 		}
 		
-		public ReadOnlyObservableCollection<object> Items
+		public IList Items
 		{
 			get
 			{
-				// _virtualItems is shared with VirtualItems, so whichever property is read first
-				// builds the cached wrapper.
-				if (_virtualItems == null)
-				{
-					EnsureProtectedVirtualItems();
-					_virtualItems = new ReadOnlyObservableCollection<object>((ObservableCollection<object>)_protectedVirtualItems);
-				}
-
-				return (ReadOnlyObservableCollection<object>)_virtualItems;
+				// The same list as VirtualItems: a bottom group's items are a VirtualList, which no
+				// ReadOnlyObservableCollection can wrap.
+				return VirtualItems;
 			}
 		}
 
