@@ -178,10 +178,11 @@ namespace WpfControlLibrary.DataGrid.Filters
 
     /// <summary>
     /// Compares trimmed comma-separated entries with DisplayValue, which is the format Save
-    /// produces.
+    /// produces. The loaded ticks replace the all-selected state that Clear set.
     /// </summary>
     public override void Load(string filterInfo)
     {
+      AllValuesSelected = false;
       string[] valuesInfo = filterInfo.Split(',');
       var values = new List<string>(from v in valuesInfo select v.Trim());
       foreach (FilterValue fv in DistinctValuesSource)
