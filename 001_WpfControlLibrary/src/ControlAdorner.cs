@@ -131,9 +131,9 @@ namespace WpfControlLibrary
       }
 
       /// <summary>
-      /// Placeholder must be a visual descendant, otherwise TransformToDescendant throws. An
-      /// existing RenderTransform is combined with the translation, applied after it, into one
-      /// MatrixTransform.
+      /// Placeholder must be a visual descendant, otherwise TransformToDescendant throws. The
+      /// translation leaves out the adorner's own RenderTransform, so it is the same on every
+      /// arrange and replaces the RenderTransform rather than being added to it.
       /// </summary>
       private void UpdateLocation()
       {
@@ -145,19 +145,7 @@ namespace WpfControlLibrary
             // transform is kept.
             if (translation == Transform.Identity) return;
 
-            var origTransforn = this.RenderTransform;
-
-            if (origTransforn == null || origTransforn == Transform.Identity)
-            {
-               this.RenderTransform = translation;
-            }
-            else
-            {
-               var newTransform = new TransformGroup();
-               newTransform.Children.Add(origTransforn);
-               newTransform.Children.Add(translation);
-               this.RenderTransform = new MatrixTransform(newTransform.Value);
-            }
+            this.RenderTransform = translation;
          }
       }
 
