@@ -14,6 +14,7 @@ namespace WpfControlLibraryTests
       [InlineData("en-US", "EqualsId", "Equals")]
       [InlineData("de-DE", "Yes", "Yes")]
       [InlineData("sv-SE", "Cut", "Cut")]
+      [InlineData("sv-SE", "DeleteFilter", "Ta bort filter")]
       public void Get_UsesCurrentLanguage_FallsBackToEnglishAndToTheId(string language, string id, string expected)
       {
          try

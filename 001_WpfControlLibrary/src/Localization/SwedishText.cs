@@ -60,7 +60,7 @@ namespace WpfControlLibrary.Localization
          translations[TextId.SaveFilter] = "Spara filter";
          translations[TextId.StandardFilter] = "Standardfilter";
          translations[TextId.UseDefaultFilter] = "Använd som standardfilter";
-         translations[TextId.DeleteFilter] = "Töm filter";
+         translations[TextId.DeleteFilter] = "Ta bort filter";
          translations[TextId.SaveCurentFilter] = "Spara nuvarande filter";
          translations[TextId.FilterAlreadyExists] = "Ett filter med detta namn finns redan.";
          translations[TextId.AdvancedFilteringOptions] = "Avancerade filteralternativ";
