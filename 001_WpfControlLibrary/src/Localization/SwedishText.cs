@@ -69,7 +69,7 @@ namespace WpfControlLibrary.Localization
          translations[TextId.NoItemsMatchingFilter] = "Inga poster matchar ditt filter";
 
          //Count Strings
-         translations[TextId.DisplaysXofXSingular] = "Visar {0} av totalt {1} poster";
+         translations[TextId.DisplaysXofXSingular] = "Visar {0} av totalt {1} post";
          // Keep both {0} and {1} when translating. Word order may change, but string.Format throws
          // if a placeholder index goes beyond the arguments passed.
          translations[TextId.DisplaysXofXPlural] = "Visar {0} av totalt {1} poster";
