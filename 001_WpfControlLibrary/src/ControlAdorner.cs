@@ -50,11 +50,11 @@ namespace WpfControlLibrary
       }
 
       /// <summary>
-      /// Always reports one child, and GetVisualChild accepts only index 0.
+      /// Reports one child while Child is set, and GetVisualChild accepts only index 0.
       /// </summary>
       protected override int VisualChildrenCount
       {
-         get { return 1; }
+         get { return _child == null ? 0 : 1; }
       }
 
       protected override Visual GetVisualChild(int index)
