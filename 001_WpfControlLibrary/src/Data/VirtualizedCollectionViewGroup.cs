@@ -286,6 +286,8 @@ namespace WpfControlLibrary.Data
 
         protected virtual void AsyncOnEndQuery(AsyncQueryInfo arg1, object[] arg2)
         {
+            arg1.Dispose();
+
             (_protectedVirtualItems as VirtualList).FillItems(arg1.StartIndex, arg2);
 
             if (IsConnected)
