@@ -308,8 +308,11 @@ namespace WpfControlLibrary.DataGrid.Filters
 
     private void HandleFilterCellUnloaded(object sender, RoutedEventArgs e)
     {
-      // Undoes Loaded. It drops the grid entry, clears the filter, unhooks the handlers and
-      // forgets the cached header and grid, so the next Loaded looks them up again.
+      // Undoes Loaded, if Loaded set the cell up. It drops the grid entry, clears the filter,
+      // unhooks the handlers and forgets the cached header and grid, so the next Loaded looks them
+      // up again.
+      if (!_isLoaded)
+        return;
       _isLoaded = false;
       var criteria = AssignedDataGrid.GetFilterCriteria();
       if (!String.IsNullOrEmpty(_columnName))
