@@ -94,7 +94,7 @@ namespace WpfControlLibrary.Filtering
 			// the start of the text. Several patterns share prefixes, such as "m" for month and
 			// "mar", or a bare "i" for today, yesterday and tomorrow, so which keyword wins
 			// depends on the order the caller tests them in.
-			SetPattern(DateKeywords.jan, "jan(uari)?");
+			SetPattern(DateKeywords.jan, "^jan(uari)?");
 			SetPattern(DateKeywords.feb, "^feb(ruari)?");
 			SetPattern(DateKeywords.mar, "^mar(s)?");
 			SetPattern(DateKeywords.apr, "^apr(il)?");
