@@ -203,10 +203,11 @@ namespace Galbemex.Services.GalbemexUpdate.Client.PresenterMain
             const string body = "VRI:EmailBody-TestEmail";
 
             SmtpClient client = null;
+            MailMessage message = null;
             try
             {
                 // Compose test message
-                var message = new MailMessage(from, to)
+                message = new MailMessage(from, to)
                 {
                     Subject = Translator.Instance.TranslateText(subject),
                     Body = Translator.Instance.TranslateText(body),
@@ -244,6 +245,8 @@ namespace Galbemex.Services.GalbemexUpdate.Client.PresenterMain
                 this.EmailConnectionStatusColor = Brushes.Red;
                 if (client != null)
                     client.Dispose();
+                if (message != null)
+                    message.Dispose();
             }
             finally
             {
