@@ -15,11 +15,11 @@ namespace Tests.UpdateLib
         private static string FindClientFolder()
         {
             var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(dir.FullName, "002_GalbemexServicesGalbemexUpdateCl")))
+            while (!Directory.Exists(Path.Combine(dir.FullName, "Galbemex.Services.GalbemexUpdate.Client")))
             {
                 dir = dir.Parent;
             }
-            return Path.Combine(dir.FullName, "002_GalbemexServicesGalbemexUpdateCl");
+            return Path.Combine(dir.FullName, "Galbemex.Services.GalbemexUpdate.Client");
         }
 
         [Fact]
