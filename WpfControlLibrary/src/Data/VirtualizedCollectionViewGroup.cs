@@ -264,9 +264,9 @@ namespace WpfControlLibrary.Data
         /// Every finished, failed or aborted query is disposed and ends with OnQueryEnd, balancing
         /// OnQueryBegin for connected groups.
         /// </summary>
-        protected virtual void AsyncOnAborted(AsyncQueryInfo obj)
+        protected virtual void AsyncOnAborted(AsyncQueryInfo queryInfo)
         {
-            obj.Dispose();
+            queryInfo.Dispose();
 
             if (IsConnected)
             {
@@ -274,9 +274,9 @@ namespace WpfControlLibrary.Data
             }
         }
 
-        protected virtual void AsyncOnQueryError(AsyncQueryInfo obj)
+        protected virtual void AsyncOnQueryError(AsyncQueryInfo queryInfo)
         {
-            obj.Dispose();
+            queryInfo.Dispose();
 
             if (IsConnected)
             {
@@ -284,11 +284,11 @@ namespace WpfControlLibrary.Data
             }
         }
 
-        protected virtual void AsyncOnEndQuery(AsyncQueryInfo arg1, object[] arg2)
+        protected virtual void AsyncOnEndQuery(AsyncQueryInfo queryInfo, object[] items)
         {
-            arg1.Dispose();
+            queryInfo.Dispose();
 
-            (_protectedVirtualItems as VirtualList).FillItems(arg1.StartIndex, arg2);
+            (_protectedVirtualItems as VirtualList).FillItems(queryInfo.StartIndex, items);
 
             if (IsConnected)
             {
@@ -296,9 +296,9 @@ namespace WpfControlLibrary.Data
             }
         }
 
-        protected virtual void AsyncOnAbortQuery(AsyncQueryInfo obj)
+        protected virtual void AsyncOnAbortQuery(AsyncQueryInfo queryInfo)
         {
-            obj.Dispose();
+            queryInfo.Dispose();
 
             if (IsConnected)
             {
@@ -306,7 +306,7 @@ namespace WpfControlLibrary.Data
             }
         }
 
-        protected virtual void AsyncOnBeginQuery(AsyncQueryInfo obj)
+        protected virtual void AsyncOnBeginQuery(AsyncQueryInfo queryInfo)
         {
             // A group that is no longer connected never sends its query to the provider or raises
             // OnQueryBegin.
@@ -315,7 +315,7 @@ namespace WpfControlLibrary.Data
                 CollectionView.OnQueryBegin();
 
                 var dataProvider = GetDataProvider();
-                dataProvider.OnQueryData(this, obj);
+                dataProvider.OnQueryData(this, queryInfo);
             }
         }
 

@@ -48,9 +48,9 @@ namespace WpfControlLibrary.Data
             if (_unsortedFilteredQueryableSource == null && _queryableSource != null)
             {
                 var parameterExpression = _queryableSource.CreateParameterExpression();
-                var y = GetFilterCriterionsExpression(_queryableSource, parameterExpression);
-                _unsortedFilteredQueryableSource = (y != null) ?
-                    _queryableSource.WhereFilter(y) :
+                var filterExpression = GetFilterCriterionsExpression(_queryableSource, parameterExpression);
+                _unsortedFilteredQueryableSource = (filterExpression != null) ?
+                    _queryableSource.WhereFilter(filterExpression) :
                     _queryableSource;
             }
             return _unsortedFilteredQueryableSource;

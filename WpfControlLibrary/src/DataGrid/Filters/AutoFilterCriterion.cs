@@ -100,8 +100,8 @@ namespace WpfControlLibrary.DataGrid.Filters
     /// </summary>
     public override void ApplyFilter()
     {
-      StringBuilder _displayValueBuilder = null;
-      StringBuilder _valueBuilder = null;
+      StringBuilder displayValueBuilder = null;
+      StringBuilder valueBuilder = null;
       bool allSelected = true;
       foreach (FilterValue fv in _distinctValues)
       {
@@ -112,15 +112,15 @@ namespace WpfControlLibrary.DataGrid.Filters
         }
         if (!AllValuesSelected && fv.IsSelected)
         {
-          if (_displayValueBuilder == null)
+          if (displayValueBuilder == null)
           {
-            _displayValueBuilder = new StringBuilder(fv.DisplayValue);
-            _valueBuilder = new StringBuilder(fv.Value);
+            displayValueBuilder = new StringBuilder(fv.DisplayValue);
+            valueBuilder = new StringBuilder(fv.Value);
           }
           else
           {
-            _displayValueBuilder.Append(",").Append(fv.DisplayValue);
-            _valueBuilder.Append(",").Append(fv.Value);
+            displayValueBuilder.Append(",").Append(fv.DisplayValue);
+            valueBuilder.Append(",").Append(fv.Value);
           }
         }
       }
@@ -132,12 +132,12 @@ namespace WpfControlLibrary.DataGrid.Filters
           _dataGridFilter.SetFilter(_propertyName, string.Empty);
         }
       }
-      else if (_displayValueBuilder != null)
+      else if (displayValueBuilder != null)
       {
-        SelectedValuesText = _displayValueBuilder.ToString();
+        SelectedValuesText = displayValueBuilder.ToString();
         if (_dataGridFilter != null)
         {
-          _dataGridFilter.SetFilter(_propertyName, _valueBuilder.ToString());
+          _dataGridFilter.SetFilter(_propertyName, valueBuilder.ToString());
         }
       }
     }
