@@ -203,8 +203,7 @@ namespace WpfControlLibrary.Localization
       public static Binding CreateText(string textId, string domainName = null)
       {
          var textService = new TextWrapper(textId, domainName);
-         var binding = new Binding("TextValue") { Source = textService, Mode = BindingMode.OneWay };
-         return binding;
+         return new Binding("TextValue") { Source = textService, Mode = BindingMode.OneWay };
       }
    }
 }

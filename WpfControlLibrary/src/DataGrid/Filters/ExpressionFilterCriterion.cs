@@ -95,8 +95,7 @@ namespace WpfControlLibrary.DataGrid.Filters
     {
       if (SelectedExpression != null)
       {
-        string expression = SelectedExpression.GetFilterExpression();
-        FilterExpression = expression;
+        FilterExpression = SelectedExpression.GetFilterExpression();
         SelectedExpression = null;
       }
     }

@@ -102,8 +102,7 @@ namespace WpfControlLibrary.DataGrid.Filters
     private static void OnCustomFilterCriterionChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
     {
       FilterCell cell = (d as FilterCell);
-      Object filterCriterion = e.NewValue;
-      cell.SetFilterCriterion(filterCriterion);
+      cell.SetFilterCriterion(e.NewValue);
     }
 
     public bool IsDropDownOpen

@@ -25,8 +25,7 @@ namespace WpfControlLibrary.DataGrid.Filters
       int month = currentDateTime.Month;
       DateTime firstDay = new DateTime(year, month, 1);
       DateTime lastDay = new DateTime(year, month, DateTime.DaysInMonth(year, month));
-      string filterExpression = firstDay.ToShortDateString() + ":" + lastDay.ToShortDateString();
-      return filterExpression;
+      return firstDay.ToShortDateString() + ":" + lastDay.ToShortDateString();
     }
   }
 }
