@@ -214,11 +214,11 @@ namespace Galbemex.Services.GalbemexUpdate.Client.Models
             try
             {
                 proxy = new GalbemexUpdateService.GalbemexUpdateServiceClient();
-                // The component and release are cast through object to the service reference
+                // The component and release are cast to the service reference
                 // types. This cast throws if the event carries any other runtime type, and that
                 // exception is caught and logged below.
-                proxy.LogError(error, e.GetException().ToString(), severity, (ApplicationComponent)(object)e.Component,
-                    (ApplicationComponentRelease)(object)e.Release);
+                proxy.LogError(error, e.GetException().ToString(), severity, (ApplicationComponent)e.Component,
+                    (ApplicationComponentRelease)e.Release);
             }
             catch (Exception ex)
             {

@@ -221,12 +221,10 @@ namespace Galbemex.Services.GalbemexUpdate.Client.PresenterDownload
 
         private void Download_ComponentDownloadProgressEvent(object sender, Galbemex.Services.GalbemexUpdate.Lib.EventArgs.DownloadProgressEventArgs e)
         {
-            // The progress args are cast to DownloadComponentEventArgs to read the component id
-            // and the automatic flag.
-            m_currentDownloadComponentId = ((Galbemex.Services.GalbemexUpdate.Lib.EventArgs.DownloadComponentEventArgs)e).DownloadingComponent.Id;
+            m_currentDownloadComponentId = e.DownloadingComponent.Id;
             var progress = e.PercentCompleted;
             m_view.UiDispacher.Invoke(DispatcherPriority.Send, new Action(() =>
-                                                                          OnDownloadingProgress(m_currentDownloadComponentId, progress, ((Galbemex.Services.GalbemexUpdate.Lib.EventArgs.DownloadComponentEventArgs)e).IsAutomaticAction)));
+                                                                          OnDownloadingProgress(m_currentDownloadComponentId, progress, e.IsAutomaticAction)));
         }
 
         private void Download_ComponentDownloadCompletedEvent(object sender, System.EventArgs e)
@@ -672,23 +670,23 @@ namespace Galbemex.Services.GalbemexUpdate.Client.PresenterDownload
 
             if (downloadedSize <= 0 && serverSize <= 0)
                 return "";
-            // s only chooses the unit; both sizes are scaled by the same steps. For example,
+            // unitSize only chooses the unit; both sizes are scaled by the same steps. For example,
             // 5242880 / 5242880 divides once to 5120, then is shown as 5.0 / 5.0 MB. A value of
             // 512000 / 2097152 stays unscaled and is shown as 500.0 / 2048.0 KB.
-            long s = downloadedSize <= 0 && serverSize > 0 ? serverSize : downloadedSize;
+            long unitSize = downloadedSize <= 0 && serverSize > 0 ? serverSize : downloadedSize;
 
             int suffixIndex = 0;
 
-            while (s >= (1024 * 1024) && suffixIndex < sizeSuffixes.Length - 2)  // Present Kb when reaching 1 MB
+            while (unitSize >= (1024 * 1024) && suffixIndex < sizeSuffixes.Length - 2)  // Present Kb when reaching 1 MB
             {
                 suffixIndex++;
-                s /= 1024;
+                unitSize /= 1024;
                 serverSize /= 1024;
                 downloadedSize /= 1024;
             }
             double ds = downloadedSize;
             double ss = serverSize;
-            if (s >= 1024)
+            if (unitSize >= 1024)
             {
                 ds = downloadedSize / 1024.0;
                 ss = serverSize / 1024.0;
