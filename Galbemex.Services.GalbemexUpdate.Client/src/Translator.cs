@@ -67,11 +67,11 @@ namespace Galbemex.Services.GalbemexUpdate.Client
 
 		private bool IsDefaultCultureSuported(IEnumerable<string> langs, CultureInfo defaultCulture)
 		{
-		    var l = langs.Select(lang => new CultureInfo(lang));
+		    var cultures = langs.Select(lang => new CultureInfo(lang));
 
 			// A language counts as supported if it or its parent is listed. For example, a default
 			// of de-AT matches a listed "de".
-			return l.Any(culture => culture.Equals(defaultCulture) || culture.Equals(defaultCulture.Parent));
+			return cultures.Any(culture => culture.Equals(defaultCulture) || culture.Equals(defaultCulture.Parent));
 		}
 
 		private void SetDefaultCulture()
@@ -106,14 +106,14 @@ namespace Galbemex.Services.GalbemexUpdate.Client
 
         private static void GetCurrentLanguageAndCulture(out string language, out string culture)
 		{
-            CultureInfo _ci = Thread.CurrentThread.CurrentCulture;
+            CultureInfo currentCulture = Thread.CurrentThread.CurrentCulture;
 
-            language = _ci.TwoLetterISOLanguageName;
+            language = currentCulture.TwoLetterISOLanguageName;
 
             // The culture part is characters 3 and 4 of the name, so "en-US" gives "US". Names of
             // four characters or fewer, such as "en", give "iv".
-            if (_ci.ToString().Length > 4)
-                culture = _ci.ToString().Substring(3, 2);
+            if (currentCulture.ToString().Length > 4)
+                culture = currentCulture.ToString().Substring(3, 2);
             else
                 culture = "iv";
 

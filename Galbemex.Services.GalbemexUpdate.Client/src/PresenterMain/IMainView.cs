@@ -54,7 +54,7 @@ namespace Galbemex.Services.GalbemexUpdate.Client.PresenterMain
         /// <summary>
         /// Shows or hides the check-for-updates button.
         /// </summary>
-        void ShowCheckUpdatesButton(bool b);
+        void ShowCheckUpdatesButton(bool show);
         /// <summary>
         /// Controls UI buttons visibliity
         /// </summary>

@@ -211,8 +211,8 @@ namespace Galbemex.Services.GalbemexUpdate.Client.PresenterMain
         /// </summary>
         void m_view_TabSelectionChangeEvent(object sender, EventArgs e)
         {
-            bool arbitraryIsAllComponentsVisible = false;
-            bool arbitraryIsEmptyCacheButtonVisible = false; 
+            bool isAllComponentsVisible = false;
+            bool isEmptyCacheButtonVisible = false; 
 
             // Leaving the log tab clears the full-log option, so the log tab always opens without
             // it.
@@ -229,7 +229,7 @@ namespace Galbemex.Services.GalbemexUpdate.Client.PresenterMain
                 m_view.ShowDownloadButton(true);
                 m_view.ShowEmptyCacheButton(false);
                 m_view.ShowRestoreDefaultButton(false);
-                m_view.ShowAllComponentsChechbox(arbitraryIsAllComponentsVisible);
+                m_view.ShowAllComponentsChechbox(isAllComponentsVisible);
                 m_view.ShowFullLogCheckBox(false);
                 m_view.ShowErrorLogCheckBox(false);
                 m_view.ShowCheckUpdatesButton(true);
@@ -257,7 +257,7 @@ namespace Galbemex.Services.GalbemexUpdate.Client.PresenterMain
                     m_view.ShowInstallButton(false);
                     m_view.ShowDownloadButton(false);
                     m_view.ShowCheckUpdatesButton(false);
-                    m_view.ShowEmptyCacheButton(arbitraryIsEmptyCacheButtonVisible);
+                    m_view.ShowEmptyCacheButton(isEmptyCacheButtonVisible);
                     m_view.ShowRestoreDefaultButton(true);
                     m_view.ShowAllComponentsChechbox(false);
                     m_view.ShowFullLogCheckBox(false);

@@ -135,12 +135,12 @@ namespace Galbemex.Services.GalbemexUpdate.Client.ViewSettings
             var row = Grid.GetRow(sender as UIElement);
             listEmailAdresses.Children.Remove(sender as UIElement);
 
-            foreach (UIElement grid in listEmailAdresses.Children)
+            foreach (UIElement element in listEmailAdresses.Children)
             {
-                if (row == Grid.GetRow(grid) && grid is TextBox)
+                if (row == Grid.GetRow(element) && element is TextBox)
                 {
-                    lstEmailBoxesActive.Remove(grid as TextBox);
-                    listEmailAdresses.Children.Remove(grid);
+                    lstEmailBoxesActive.Remove(element as TextBox);
+                    listEmailAdresses.Children.Remove(element);
                     // The loop must stop right after removal because the collection being
                     // enumerated has changed.
                     break;
