@@ -43,8 +43,7 @@ namespace Galbemex.Services.GalbemexUpdate.Client.GalbemexUpdateService
                             {
                                 UpdateComponentsFromServer();
                             }
-                            List<ApplicationComponent> components = UpdateComponents();
-                            e.Result = components;
+                            e.Result = UpdateComponents();
                         }
                     }
                     catch (Exception ex)
@@ -97,8 +96,7 @@ namespace Galbemex.Services.GalbemexUpdate.Client.GalbemexUpdateService
                 bw.DoWork += delegate(object sender, System.ComponentModel.DoWorkEventArgs e)
                 {
                     UpdateComponentsLocalStatus();
-                    List<ApplicationComponent> components = UpdateComponents();
-                    e.Result = components;
+                    e.Result = UpdateComponents();
                 };
                 bw.RunWorkerCompleted += delegate(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
                 {

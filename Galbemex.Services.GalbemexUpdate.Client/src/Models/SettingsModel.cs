@@ -112,8 +112,6 @@ namespace Galbemex.Services.GalbemexUpdate.Client.Models
         void ISettingsModel.ChangeDownloadModeSettings(IComponentDownloadState component,
                                                               DownloadMode newMode, IntervalResolution resolution)
         {
-            long id = component.InstalledComponent.Id;
-
             component.DownloadSettings = Settings.Instance.ChangeDownloadModeSettings(component.InstalledComponent,
                                                                                               newMode, resolution);
         }
