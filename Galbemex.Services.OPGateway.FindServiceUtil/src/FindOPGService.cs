@@ -40,7 +40,7 @@ namespace Galbemex.Services.OPGateway.FindServiceUtil
         /// <returns>List of OPGateway services</returns>
 	    public static List<string> GetOPGEndpoints(double duration, int maxResults)
 	    {
-            bool addEndpoint = false;
+            bool localEndpointFound = false;
             List<string> endpoints = new List<string>();
 
             string hostName = ServiceUtil.GetHostName(),
@@ -73,7 +73,7 @@ namespace Galbemex.Services.OPGateway.FindServiceUtil
                     // form or case from the one ServiceUtil returns is not recognised as this machine.
                     if (string.Equals(url.Host.ToLowerInvariant(), hostName.ToLowerInvariant()) || string.Equals(url.Host, ipv4) || string.Equals(url.DnsSafeHost, ipv6))
                     {
-                        addEndpoint = true; // OPG endpoint was one for this machine, don't need native discovery
+                        localEndpointFound = true; // OPG endpoint was one for this machine, don't need native discovery
                     }
                 }
             }
@@ -82,7 +82,7 @@ namespace Galbemex.Services.OPGateway.FindServiceUtil
             OPGServiceUtil serviceUtility = new OPGServiceUtil();
             // The local listener is added only when no discovered endpoint was this machine, so it
             // is never listed twice.
-            if (!addEndpoint &&                     // Only manually add listener address if it's not already been found via broadcast
+            if (!localEndpointFound &&              // Only manually add listener address if it's not already been found via broadcast
                 serviceUtility.IsOPGServiceInstalled() &&
                 serviceUtility.IsOPGServiceRunning())
             {
